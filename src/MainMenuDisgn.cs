@@ -17,6 +17,7 @@ public class MainMenuDisgn : MonoBehaviour
     {
         Ins_Locations = new Vector3(UnityEngine.Random.Range(X1.position.x, X2.position.x), X1.position.y, 0);
         InvokeRepeating(nameof(Instatiat_Bombs), 0f, 0.3f);
+        RepeatInvokeOnce = true;
     }
 
     void Update()
