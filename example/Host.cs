@@ -11,11 +11,11 @@ using UnityEngine.UI;
 /// </summary>
 public static class Host
 {
-    // On-screen buttons: the public method each calls, the script that holds it, the object that must be shown.
-    static readonly List<(string method, MonoBehaviour script, GameObject shownWith)> Buttons = new List<(string, MonoBehaviour, GameObject)>();
+    // On-screen buttons: the public method each calls, its script, and the object it is shown with.
+    static readonly List<(string method, MonoBehaviour script, GameObject shownWith)> Shown = new();
     // Texts and Images, with the panel they sit on (null: straight on the screen).
-    static readonly List<(Behaviour part, GameObject panel)> Parts = new List<(Behaviour, GameObject)>();
-    static readonly List<GameObject> Panels = new List<GameObject>();
+    static readonly List<(Behaviour part, GameObject panel)> Parts = new();
+    static readonly List<GameObject> Panels = new();
 
     public static void Register()
     {
@@ -46,19 +46,17 @@ public static class Host
         menu.MainMenuPanel = mainMenuPanel;
         menu.RateUsPanel = rateUsPanel;
         menu.LoadGameSceneButt = loadGameSceneButt;
-        menu.HighScoreText = Label("HighScoreText", mainMenuPanel);
-        menu.RemoveAddsInformer = Label("RemoveAddsInformer", mainMenuPanel);
-        menu.High_Score_Text = Label("High_Score_Text", statisticsPanel);
-        menu.Attempts_Text = Label("Attempts_Text", statisticsPanel);
-        menu.TimeSpent_Text = Label("TimeSpent_Text", statisticsPanel);
-        menu.RocketsDestroyed_Text = Label("RocketsDestroyed_Text", statisticsPanel);
-        menu.Bombs_Destroyed = Label("Bombs_Destroyed", statisticsPanel);
-        Button(menu, "LoadGameScene", loadGameSceneButt);
-        Button(menu, "OpenStatisticsPanel", mainMenuPanel);
-        Button(menu, "showleader", mainMenuPanel);
-        Button(menu, "CloseStatisticsPanel", statisticsPanel);
-        foreach (string choice in new[] { "OpenURL", "Later", "Never", "CloseRateUsPanel" })
-            Button(menu, choice, rateUsPanel);
+        menu.HighScoreText = Part<Text>("HighScoreText", mainMenuPanel);
+        menu.RemoveAddsInformer = Part<Text>("RemoveAddsInformer", mainMenuPanel);
+        menu.High_Score_Text = Part<Text>("High_Score_Text", statisticsPanel);
+        menu.Attempts_Text = Part<Text>("Attempts_Text", statisticsPanel);
+        menu.TimeSpent_Text = Part<Text>("TimeSpent_Text", statisticsPanel);
+        menu.RocketsDestroyed_Text = Part<Text>("RocketsDestroyed_Text", statisticsPanel);
+        menu.Bombs_Destroyed = Part<Text>("Bombs_Destroyed", statisticsPanel);
+        Buttons(menu, loadGameSceneButt, "LoadGameScene");
+        Buttons(menu, mainMenuPanel, "OpenStatisticsPanel", "showleader");
+        Buttons(menu, statisticsPanel, "CloseStatisticsPanel");
+        Buttons(menu, rateUsPanel, "OpenURL", "Later", "Never", "CloseRateUsPanel");
 
         MainMenuDisgn background = manager.AddComponent<MainMenuDisgn>();
         background.DropBomb = bomb;
@@ -99,20 +97,19 @@ public static class Host
         guns.SpotLight1 = new GameObject("SpotLight1").AddComponent<Light>();
         guns.SpotLight2 = new GameObject("SpotLight2").AddComponent<Light>();
         guns.BulletsSound = new GameObject("BulletsSound").AddComponent<AudioSource>();
-        guns.Fire_Img = Bar("Fire_Img", null);
-        Button(guns, "Fire_Bullets", plane);
+        guns.Fire_Img = Part<Image>("Fire_Img");
+        Buttons(guns, plane, "Fire_Bullets");
 
         var manager = new GameObject("GameManeger");
         GameManeger game = manager.AddComponent<GameManeger>();
         game.FollowRocket = rocket;
         game.GameOverPanel = gameOverPanel;
         game.FuelUI = fuelUI;
-        game.Text_Score_height = Label("Text_Score_height", null);
-        game.Text_Score_RocketsDestroyed = Label("Text_Score_RocketsDestroyed", null);
-        game.HighScoreText = Label("HighScoreText", null);
-        game.GameOverPanelCurrentScore = Label("GameOverPanelCurrentScore", gameOverPanel);
-        foreach (string choice in new[] { "RestartGame", "LoadMainMenu", "Lead" })
-            Button(game, choice, gameOverPanel);
+        game.Text_Score_height = Part<Text>("Text_Score_height");
+        game.Text_Score_RocketsDestroyed = Part<Text>("Text_Score_RocketsDestroyed");
+        game.HighScoreText = Part<Text>("HighScoreText");
+        game.GameOverPanelCurrentScore = Part<Text>("GameOverPanelCurrentScore", gameOverPanel);
+        Buttons(game, gameOverPanel, "RestartGame", "LoadMainMenu", "Lead");
 
         PlaneFuel fuel = manager.AddComponent<PlaneFuel>();
         fuel.FuelTank = tank;
@@ -120,7 +117,7 @@ public static class Host
         fuel.Dis2 = Point("FuelDis2", 4, 20);
         fuel.FeulAlertAnim = new GameObject("FuelAlert").AddComponent<Animation>();
         fuel.FeulAlertSound = new GameObject("FuelAlertSound").AddComponent<AudioSource>();
-        fuel.FuelBar = Bar("FuelBar", fuelUI);
+        fuel.FuelBar = Part<Image>("FuelBar", fuelUI);
 
         InsBombs drops = Point("BombSpawner", -4, 40).gameObject.AddComponent<InsBombs>();
         drops.Dis2 = Point("BombDis2", 4, 40);
@@ -129,12 +126,12 @@ public static class Host
         drops.DropBomb1.AddComponent<Collider2D>().radius = 0.3f;
         drops.DropBomb2.AddComponent<Collider2D>().radius = 0.3f;
 
-        Button(manager.AddComponent<AreaExpEffect>(), "ExplodeRocketsArea", plane);
+        Buttons(manager.AddComponent<AreaExpEffect>(), plane, "ExplodeRocketsArea");
     }
 
     static void Clear()
     {
-        Buttons.Clear();
+        Shown.Clear();
         Parts.Clear();
         Panels.Clear();
         new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
@@ -162,26 +159,24 @@ public static class Host
         return point;
     }
 
-    static Text Label(string name, GameObject panel)
+    /// <summary>A Text or Image, on a panel or (null) straight on the screen.</summary>
+    static T Part<T>(string name, GameObject panel = null) where T : Behaviour, new()
     {
-        Text text = new GameObject(name).AddComponent<Text>();
-        Parts.Add((text, panel));
-        return text;
+        T part = new GameObject(name).AddComponent<T>();
+        Parts.Add((part, panel));
+        return part;
     }
 
-    static Image Bar(string name, GameObject panel)
+    static void Buttons(MonoBehaviour script, GameObject shownWith, params string[] methods)
     {
-        Image image = new GameObject(name).AddComponent<Image>();
-        Parts.Add((image, panel));
-        return image;
+        foreach (string method in methods)
+            Shown.Add((method, script, shownWith));
     }
-
-    static void Button(MonoBehaviour script, string method, GameObject shownWith) => Buttons.Add((method, script, shownWith));
 
     /// <summary>Presses the button that calls the method, if it is on the screen.</summary>
     public static bool Click(string method)
     {
-        foreach (var (name, script, shownWith) in Buttons)
+        foreach (var (name, script, shownWith) in Shown)
             if (name == method && shownWith != null && shownWith.activeSelf)
             {
                 script.GetType().GetMethod(method).Invoke(script, null);

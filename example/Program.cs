@@ -30,10 +30,11 @@ public static class Program
     static string Command(string[] words)
     {
         string argument = words.Length > 1 ? words[1] : "";
-        bool key = Enum.TryParse(argument, out KeyCode code) && Enum.IsDefined(code) && !char.IsDigit(argument[0]);
+        KeyCode code = default;
+        bool key = argument.EndsWith("Arrow") && Enum.TryParse(argument, out code);
         switch (words[0])
         {
-            case "wait" when words.Length == 2 && float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+            case "wait" when words.Length == 2 && Number(argument, out float seconds):
                 Engine.Run(seconds);
                 return null;
             case "press" when key:
@@ -42,8 +43,7 @@ public static class Program
             case "release" when key:
                 Engine.HeldKeys.Remove(code);
                 break;
-            case "touch" when words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
-                                                && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y):
+            case "touch" when words.Length == 3 && Number(words[1], out float x) && Number(words[2], out float y):
                 Engine.Touches.Clear();
                 Engine.Touches.Add(new Touch { position = new Vector2(x, y) });
                 break;
@@ -60,4 +60,6 @@ public static class Program
         Engine.Step(1 / 60f);
         return null;
     }
+
+    static bool Number(string word, out float value) => float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 }

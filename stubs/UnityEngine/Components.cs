@@ -31,30 +31,14 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play()
-        {
-            isPlaying = true;
-            Engine.Played.Add(name);
-        }
+        public void Play() => Engine.Played.Add(name);
     }
 
     public class Animation : Behaviour
     {
-        readonly HashSet<string> clips = new HashSet<string>();
+        public void Play() => Engine.Played.Add(name);
 
-        public bool isPlaying => clips.Count > 0;
-
-        public bool IsPlaying(string clip) => clips.Contains(clip);
-
-        public void Play() => Play("");
-
-        public void Play(string clip)
-        {
-            clips.Add(clip);
-            Engine.Played.Add(clip == "" ? name : name + ": " + clip);
-        }
+        public void Play(string animation) => Engine.Played.Add(name + ": " + animation);
     }
 
     public class ParticleSystem : Component
@@ -79,7 +63,7 @@ namespace UnityEngine
 
     public static class Social
     {
-        internal static readonly Dictionary<string, long> best = new Dictionary<string, long>();
+        internal static readonly Dictionary<string, long> best = new();
 
         /// <summary>Keeps the best score of each board, and calls back true.</summary>
         public static void ReportScore(long score, string board, Action<bool> callback)

@@ -10,21 +10,21 @@ namespace UnityEngine
     public static class Engine
     {
         /// <summary>Scene name -> the builder that makes its objects; filled by the host.</summary>
-        public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+        public static readonly Dictionary<string, Action> Scenes = new();
         /// <summary>Every live object of the scene, prefabs included.</summary>
-        public static readonly List<GameObject> Objects = new List<GameObject>();
-        public static readonly HashSet<KeyCode> HeldKeys = new HashSet<KeyCode>();
-        public static readonly List<Touch> Touches = new List<Touch>();
+        public static readonly List<GameObject> Objects = new();
+        public static readonly HashSet<KeyCode> HeldKeys = new();
+        public static readonly List<Touch> Touches = new();
         /// <summary>Each sound and animation played, as "object" or "object: clip"; the host clears it.</summary>
-        public static readonly List<string> Played = new List<string>();
+        public static readonly List<string> Played = new();
 
         internal class Invoke { public MonoBehaviour owner; public string method; public double due; public float rate; }
         internal class Coroutine { public MonoBehaviour owner; public string method; public IEnumerator steps; public double due; public int frame; }
 
-        internal static readonly List<Invoke> invokes = new List<Invoke>();
-        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<(Object obj, double due)> destroys = new List<(Object, double)>();
-        static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        internal static readonly List<Invoke> invokes = new();
+        internal static readonly List<Coroutine> coroutines = new();
+        internal static readonly List<(Object obj, double due)> destroys = new();
+        static HashSet<(Collider2D, Collider2D)> touching = new();
         internal static double time, sinceLoad;
         internal static float deltaTime;
         static int frame;
