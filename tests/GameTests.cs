@@ -226,7 +226,8 @@ public class GameTests : SceneTest
         Host.Load("Project4");
         Fly(0.1f);
         Engine.Run(2.9f);
-        EndGame();
+        Object.Instantiate(Find<InsBombs>("BombSpawner").DropBomb1, Plane.transform.position, Quaternion.identity);
+        Engine.Run(0.05f);
         string screen = Host.Screen();
         Assert.Contains("GameOverPanelCurrentScore: Current Height: 9m", screen);
         Assert.Contains("Panels: GameOverPanel\n", screen);
