@@ -22,6 +22,9 @@ public static class Program
                 continue;
             Console.WriteLine("> " + line.Trim());
             string refused = Command(words);
+            // A scene loaded at the end of the last frame is shown once it has run a frame.
+            if (Time.timeSinceLevelLoad == 0)
+                Engine.Step(1 / 60f);
             Console.Write(refused ?? Host.Screen());
         }
     }
