@@ -1,17 +1,16 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class GameTests : SceneTest
 {
     static GameObject Plane => GameObject.FindWithTag("Player");
 
-    static void Fly(float seconds, KeyCode key = KeyCode.RightArrow)
+    static void Fly(float seconds)
     {
-        Engine.HeldKeys.Add(key);
+        Engine.HeldKeys.Add(KeyCode.RightArrow);
         Engine.Run(seconds);
-        Engine.HeldKeys.Remove(key);
+        Engine.HeldKeys.Clear();
     }
 
     static void EndGame()

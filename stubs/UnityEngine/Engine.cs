@@ -82,8 +82,9 @@ namespace UnityEngine
                 loading = true;
                 Scenes[SceneName]();
                 loading = false;
-                foreach (GameObject o in Objects.Where(o => o.activeSelf).ToList())
-                    o.SetActive(true);
+                foreach (GameObject o in Objects.ToList())
+                    if (o.activeSelf)
+                        o.SetActive(true);
             }
         }
 
