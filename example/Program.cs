@@ -12,8 +12,7 @@ public static class Program
     {
         Host.Register();
         Host.Load("MainMenu");
-        Engine.Step(1 / 60f);
-        Console.Write(Host.Screen());
+        Show(null);
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -21,12 +20,17 @@ public static class Program
             if (words.Length == 0)
                 continue;
             Console.WriteLine("> " + line.Trim());
-            string refused = Command(words);
-            // A scene loaded at the end of the last frame is shown once it has run a frame.
-            if (Time.timeSinceLevelLoad == 0)
-                Engine.Step(1 / 60f);
-            Console.Write(refused ?? Host.Screen());
+            Show(Command(words));
         }
+    }
+
+    /// <summary>Prints the screen, or why a command was refused.</summary>
+    static void Show(string refused)
+    {
+        // A scene loaded at the end of the last frame is shown once it has run a frame.
+        if (Time.timeSinceLevelLoad == 0)
+            Engine.Step(1 / 60f);
+        Console.Write(refused ?? Host.Screen());
     }
 
     /// <summary>Carries out one command and runs it for a frame; gives why not, when it can't.</summary>

@@ -86,6 +86,10 @@ namespace UnityEngine
                     if (o.activeSelf)
                         o.SetActive(true);
             }
+
+            // Invokes and coroutines end with their object.
+            invokes.RemoveAll(i => i.owner.destroyed);
+            coroutines.RemoveAll(r => r.owner.destroyed);
         }
 
         /// <summary>Frames of 1/60 s.</summary>
@@ -120,8 +124,6 @@ namespace UnityEngine
                 Objects.Remove(g);
                 g.components.ForEach(part => part.destroyed = true);
             }
-            invokes.RemoveAll(i => i.owner.destroyed);
-            coroutines.RemoveAll(r => r.owner.destroyed);
         }
 
         /// <summary>Pairs of active circles that start to overlap, where one side has a script.</summary>
