@@ -28,6 +28,7 @@ public class MainMenuManeger : MonoBehaviour
     public static bool IsIns;
     public static bool StatisticsPanelOpened;
     private float TimeSpentSinceLoad;
+    private float TimeAddedSinceLoad;
 
     private bool SetOnesInEachLoad;
 
@@ -119,8 +120,11 @@ public class MainMenuManeger : MonoBehaviour
 
     public void LoadGameScene()
     {
-        // Menu minutes are added to the stored total before leaving.
-        PlayerPrefs.SetFloat("HighestTimeSpent", (PlayerPrefs.GetFloat("HighestTimeSpent") + TimeSpentSinceLoad));
+        // A tap during the load delay changes nothing.
+        if (IsIns)
+            return;
+        // Menu minutes not yet added by the statistics panel are added to the stored total before leaving.
+        PlayerPrefs.SetFloat("HighestTimeSpent", (PlayerPrefs.GetFloat("HighestTimeSpent") + TimeSpentSinceLoad - TimeAddedSinceLoad));
 
         StartCoroutine("Load_Delay");
     }
@@ -136,6 +140,7 @@ public class MainMenuManeger : MonoBehaviour
         if (SetOnesInEachLoad)
         {
             PlayerPrefs.SetFloat("HighestTimeSpent", (PlayerPrefs.GetFloat("HighestTimeSpent") + TimeSpentSinceLoad));
+            TimeAddedSinceLoad = TimeSpentSinceLoad;
             SetOnesInEachLoad = false;
         }
         // The cast truncates minutes: 7.9 shows as 7.

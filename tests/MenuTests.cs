@@ -95,6 +95,8 @@ public class MenuTests : SceneTest
         Assert.True(Count("DropBomb") > 0);
         Click("OpenStatisticsPanel");
         Assert.Equal(1.5f, PlayerPrefs.GetFloat("HighestTimeSpent"), 0.01f);
+        Click("LoadGameScene");
+        Assert.Equal(1.53f, PlayerPrefs.GetFloat("HighestTimeSpent"), 0.01f);
     }
 
     [Theory]
@@ -136,6 +138,7 @@ public class MenuTests : SceneTest
         Assert.True(Count("DropBomb") > 0);
         Click("LoadGameScene");
         Engine.Step(1 / 60f);
+        Click("LoadGameScene");
         Assert.Equal(0, Count("DropBomb"));
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("HighestTimeSpent"), 0.01f);
         Engine.Run(0.9f);
