@@ -125,6 +125,7 @@ public class MainMenuManeger : MonoBehaviour
             return;
         // Menu minutes not yet added by the statistics panel are added to the stored total before leaving.
         PlayerPrefs.SetFloat("HighestTimeSpent", (PlayerPrefs.GetFloat("HighestTimeSpent") + TimeSpentSinceLoad - TimeAddedSinceLoad));
+        SetOnesInEachLoad = false;
 
         StartCoroutine("Load_Delay");
     }
