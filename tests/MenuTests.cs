@@ -139,12 +139,12 @@ public class MenuTests : SceneTest
         Click("LoadGameScene");
         Engine.Step(1 / 60f);
         Click("LoadGameScene");
-        Click("OpenStatisticsPanel");
         Assert.Equal(0, Count("DropBomb"));
-        Assert.Equal(0.5f, PlayerPrefs.GetFloat("HighestTimeSpent"), 0.01f);
         Engine.Run(0.9f);
         Assert.Equal("MainMenu", Engine.SceneName);
         Assert.Equal(0, Count("DropBomb"));
+        Click("OpenStatisticsPanel");
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("HighestTimeSpent"), 0.01f);
         Engine.Run(0.2f);
         Assert.Equal("Project4", Engine.SceneName);
     }
