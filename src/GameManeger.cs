@@ -23,7 +23,7 @@ public class GameManeger : MonoBehaviour
     public Text Text_Score_RocketsDestroyed;
     public Text HighScoreText;
     public Text GameOverPanelCurrentScore;
-    public static int myBlubb;
+    public static int CurrentHeight;
 
     string score;
     float Score;
@@ -78,18 +78,17 @@ public class GameManeger : MonoBehaviour
         }
 
         // The cast truncates toward zero: 12.9 becomes 12 and -3.7 becomes -3.
-        myBlubb = (int)Score;
-        score = "Current Height: " + myBlubb + "m";
+        CurrentHeight = (int)Score;
+        score = "Current Height: " + CurrentHeight + "m";
         Text_Score_height.text = score;
 
-        string Rockets = "Rockets Destroyed: " + RocketsDestroyed;
-        Text_Score_RocketsDestroyed.text = Rockets;
+        Text_Score_RocketsDestroyed.text = "Rockets Destroyed: " + RocketsDestroyed;
 
         // This runs on every frame the height beats the best. So while climbing past the old best,
         // it saves and reports almost every frame. The report result is ignored.
-        if (myBlubb > HighScore)
+        if (CurrentHeight > HighScore)
         {
-            HighScore = myBlubb;
+            HighScore = CurrentHeight;
             PlayerPrefs.SetInt("Highscore", HighScore);
 
             Social.ReportScore(HighScore, "LEADERBOARD_ID_PLACEHOLDER", success =>
@@ -97,8 +96,7 @@ public class GameManeger : MonoBehaviour
             });
         }
 
-        string score2 = "HighScore: " + HighScore + "m";
-        HighScoreText.text = score2;
+        HighScoreText.text = "HighScore: " + HighScore + "m";
 
         // While game over, the panel is shown every frame, with the height frozen at its last
         // value.
