@@ -93,21 +93,17 @@ public class MainMenuManeger : MonoBehaviour
         // Minutes spent in the menu since it loaded.
         TimeSpentSinceLoad = (Time.timeSinceLevelLoad / 60);
 
-        string HSMM = "HighScore: " + HighScore + "m";
-        HighScoreText.text = HSMM;
-        High_Score_Text.text = HSMM;
+        string HighScoreLine = "HighScore: " + HighScore + "m";
+        HighScoreText.text = HighScoreLine;
+        High_Score_Text.text = HighScoreLine;
 
-        string RJ = "Rockets Destroyed: " + RocketDestroyed;
-        RocketsDestroyed_Text.text = RJ;
+        RocketsDestroyed_Text.text = "Rockets Destroyed: " + RocketDestroyed;
 
-        string ATm = "Attempts: " + Attempts;
-        Attempts_Text.text = ATm;
+        Attempts_Text.text = "Attempts: " + Attempts;
 
-        string TSm = "Time Spent: " + TimeSpent + " mins";
-        TimeSpent_Text.text = TSm;
+        TimeSpent_Text.text = "Time Spent: " + TimeSpent + " mins";
 
-        string ABm = "Bombs Destroyed: " + BombsDestroyed;
-        Bombs_Destroyed.text = ABm;
+        Bombs_Destroyed.text = "Bombs Destroyed: " + BombsDestroyed;
 
         // Load_Delay sets LoadDelay after 1 s, and the scene load happens here in Update.
         if (LoadDelay)
