@@ -12,7 +12,7 @@ public class FollowRocketBehave : MonoBehaviour
     Camera cam;
     public GameObject alert;
 
-    int i;
+    int AimSide;
 
     public float Rotationspeed;
     float InterpolationSpeed;
@@ -34,8 +34,8 @@ public class FollowRocketBehave : MonoBehaviour
 
     void Start()
     {
-        // i == 1 aims left of the plane and i == 2 aims right; each rocket starts on the left.
-        i = 1;
+        // AimSide 1 aims left of the plane and 2 aims right; each rocket starts on the left.
+        AimSide = 1;
 
         Alert = Instantiate(alert, gameObject.transform.position, Quaternion.identity);
         Rocket_Smoke = Instantiate(RocketSmoke, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y - 0.2f, gameObject.transform.position.z + 0.2f), Quaternion.identity);
@@ -115,7 +115,7 @@ public class FollowRocketBehave : MonoBehaviour
 
         CurrentPosition = transform.position;
 
-        if (i == 1)
+        if (AimSide == 1)
         {
             if (Plane != null )
             {
@@ -139,7 +139,7 @@ public class FollowRocketBehave : MonoBehaviour
                 transform.Translate(transform.up * Time.deltaTime * InterpolationSpeed);
             }
         }
-        else if (i == 2)
+        else if (AimSide == 2)
         {
             if (Plane != null)
             {
@@ -170,7 +170,7 @@ public class FollowRocketBehave : MonoBehaviour
             {
                 if (touch.position.y > Screen.height / 7)
                 {
-                    i = 1;
+                    AimSide = 1;
                 }
             }
             // A touch exactly on the centre line changes nothing.
@@ -178,7 +178,7 @@ public class FollowRocketBehave : MonoBehaviour
             {
                 if (touch.position.y > Screen.height / 7)
             {
-                i = 2;
+                AimSide = 2;
                 }
             }
 
@@ -187,11 +187,11 @@ public class FollowRocketBehave : MonoBehaviour
         // Keys are checked after touches, so a held arrow key wins in the same frame.
         if (Input.GetKey(KeyCode.LeftArrow))
         {
-            i = 1;
+            AimSide = 1;
         }
         if (Input.GetKey(KeyCode.RightArrow))
         {
-            i = 2;
+            AimSide = 2;
         }
     }
 
