@@ -25,7 +25,7 @@ public class GameManeger : MonoBehaviour
     public Text GameOverPanelCurrentScore;
     public static int CurrentHeight;
 
-    string score;
+    string CurrentHeightLine;
     float Score;
     public static int HighScore;
 
@@ -79,8 +79,8 @@ public class GameManeger : MonoBehaviour
 
         // The cast truncates toward zero: 12.9 becomes 12 and -3.7 becomes -3.
         CurrentHeight = (int)Score;
-        score = "Current Height: " + CurrentHeight + "m";
-        Text_Score_height.text = score;
+        CurrentHeightLine = "Current Height: " + CurrentHeight + "m";
+        Text_Score_height.text = CurrentHeightLine;
 
         Text_Score_RocketsDestroyed.text = "Rockets Destroyed: " + RocketsDestroyed;
 
@@ -102,7 +102,7 @@ public class GameManeger : MonoBehaviour
         // value.
         if (PlaneMotion.GameOver)
         {
-            GameOverPanelCurrentScore.text = score;
+            GameOverPanelCurrentScore.text = CurrentHeightLine;
 
             FuelUI.SetActive(false);
 
